@@ -12,6 +12,7 @@ public class BulletScript : MonoBehaviour
 	{
 		if (selfDestruct) 
 		{
+			SelfDestruction ();
 		}
 		// Levels 1 to 5 and above 20 keep the inspector value for damage to the player.
 		if(LevelSelection.LevelSelect >5 && LevelSelection.LevelSelect <= 10)

@@ -20,7 +20,7 @@ public class DamageHandler : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		
+		inHitCondition = HitCheck.hittingEnemy;
 	}
 	
 	public void OnDrawGizmos() 

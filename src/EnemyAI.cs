@@ -45,7 +45,7 @@ public class EnemyAI : MonoBehaviour
 
 			double distanceEnemyToTarget = Vector3.Distance(target.position,transform.position);
 			// Inside lookAtRange the enemy stops patrolling and turns toward the player; it fires
-			// only within attackRange and while the player lives. Chase is never called.
+			// only within attackRange and while the player lives.
 			if (distanceEnemyToTarget <= lookAtRange) 
 			{
 				GetComponent<NavMeshMovement>().enabled = false;
@@ -53,6 +53,7 @@ public class EnemyAI : MonoBehaviour
 				LookAt();
 				if (distanceEnemyToTarget < chaseRange && distanceEnemyToTarget> attackRange)
 				{
+					Chase ();
 				}
 				else if(distanceEnemyToTarget <= attackRange && !HealthManager.playerDead)
 				{

@@ -46,8 +46,7 @@ public class HealthManager : MonoBehaviour
 		
 		if (healthProgress) 
 		{
-			// Fill uses 100, not maxHealth, so the bar is right only when maxHealth is 100.
-			healthProgress.fillAmount = currentHealth/100;
+			healthProgress.fillAmount = currentHealth/maxHealth;
 			if(currentHealth < 30 && !characterDead)
 			{
 				smokeParticles.gameObject.SetActive(true);

@@ -43,13 +43,11 @@ public class MoveTowards : MonoBehaviour
 		
 	void Update()
 	{
-		// Distance is measured to the previous frame's target, before the target is refreshed from
-		// pointCount.
-		distance = Vector3.Distance(transform.position, target.position);
 		if (targertArray.Length != 0) 
 		{
 			target = targertArray[pointCount];
 		}
+		distance = Vector3.Distance(transform.position, target.position);
 		// Exact float equality; MoveTowards lands exactly on the point once the remaining distance
 		// is under one frame's step.
 		if (distance == 0) 
