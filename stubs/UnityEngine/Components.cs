@@ -95,10 +95,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component { }
 
-	public class TextMesh : Component
-	{
-		public string text;
-	}
+	public class TextMesh : Component { }
 
 	// While enabled it walks its transform straight toward its destination at its speed.
 	public class NavMeshAgent : Behaviour
