@@ -29,19 +29,20 @@ public class GameSetup : MonoBehaviour
 	/// </summary>
 	public void LevelFinish (float delay)
 	{
-		if (!isLevelEnded) 
-		{
-			isLevelEnded = true;
-			Invoke ("ShowLevelFinish", delay);
-		}
+		EndLevel ("ShowLevelFinish", delay);
 	}
 
 	public void GameOver (float delay)
 	{
+		EndLevel ("ShowGameOver", delay);
+	}
+
+	void EndLevel (string show, float delay)
+	{
 		if (!isLevelEnded) 
 		{
 			isLevelEnded = true;
-			Invoke ("ShowGameOver", delay);
+			Invoke (show, delay);
 		}
 	}
 

@@ -74,7 +74,7 @@ namespace UnityEngine
 		public string playing;
 		public AnimationState this[string name] => clips[name];
 		public void AddClip (string name, float length) => clips[name] = new AnimationState { length = length };
-		public bool Play (string animation) => (playing = animation) != null;
+		public void Play (string animation) => playing = animation;
 		public void CrossFade (string animation) => playing = animation;
 	}
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public const float frameTime = 0.02f;
 		internal static List<GameObject> objects = new List<GameObject> ();
-		internal static List<Object> destroyQueue = new List<Object> ();
 		static List<(Behaviour owner, float time, Action action)> timers = new List<(Behaviour, float, Action)> ();
 
 		public static void Reset ()
@@ -56,9 +55,6 @@ namespace UnityEngine
 				foreach (var timer in timers.ToArray ())
 					if (timer.time <= Time.time && timers.Remove (timer) && (timer.owner == null || timer.owner))
 						timer.action ();
-				foreach (Object o in destroyQueue.ToArray ())
-					Remove (o);
-				destroyQueue.Clear ();
 				Input.EndFrame ();
 			}
 		}
@@ -79,7 +75,7 @@ namespace UnityEngine
 			return live;
 		}
 
-		static void Remove (Object o)
+		internal static void Remove (Object o)
 		{
 			if (o is GameObject g)
 			{
@@ -197,8 +193,6 @@ namespace UnityEngine
 				{
 					SphereCollider a = all[i], b = all[j];
 					bool trigger = a.isTrigger || b.isTrigger, was = contacts.Contains ((a, b));
-					if (a.gameObject == b.gameObject)
-						continue;
 					Vector3 pa = a.transform.position, pb = b.transform.position;
 					if (Vector3.Distance (pa, pb) <= a.radius + b.radius)
 					{

@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public static void Destroy (Object obj, float t = 0)
 		{
-			Engine.After (null, t, () => Engine.destroyQueue.Add (obj));
+			Engine.After (null, t, () => Engine.Remove (obj));
 		}
 
 		public static GameObject Instantiate (GameObject original, Vector3 position, Quaternion rotation)
