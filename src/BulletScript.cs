@@ -41,6 +41,7 @@ public class BulletScript : MonoBehaviour
 			fireHit = true;
 			GameObject explosion = (GameObject)Instantiate (hitExplosionPrefab, hit.transform.position , hit.transform.rotation);
 			GameObject explosion2 = (GameObject)Instantiate(hitExplosionPrefab,hit.point - new Vector3(0,0,0),Quaternion.identity);
+			Destroy (explosion,3);
 			Destroy (explosion2,3);
 			if (hit.transform.tag == "Player") 
 			{
