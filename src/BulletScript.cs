@@ -40,7 +40,7 @@ public class BulletScript : MonoBehaviour
 		{				
 			fireHit = true;
 			GameObject explosion = (GameObject)Instantiate (hitExplosionPrefab, hit.transform.position , hit.transform.rotation);
-			GameObject explosion2 = (GameObject)Instantiate(hitExplosionPrefab,hit.point - new Vector3(0,0,0),Quaternion.identity);
+			GameObject explosion2 = (GameObject)Instantiate(hitExplosionPrefab,hit.point,Quaternion.identity);
 			Destroy (explosion,3);
 			Destroy (explosion2,3);
 			if (hit.transform.tag == "Player") 
@@ -77,7 +77,7 @@ public class BulletScript : MonoBehaviour
 		// Same guarded hit path as the raycast, for contacts the ray missed.
 		if (!fireHit) {		
 			fireHit = true;
-			GameObject explosion = (GameObject)Instantiate (hitExplosionPrefab, colInfo.contacts [0].point - new Vector3 (0, 0, 0), Quaternion.identity);
+			GameObject explosion = (GameObject)Instantiate (hitExplosionPrefab, colInfo.contacts [0].point, Quaternion.identity);
 			
 			Destroy (explosion, 3);
 			
