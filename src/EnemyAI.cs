@@ -111,8 +111,6 @@ public class EnemyAI : MonoBehaviour
 		transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * 6);
 		//walking animation is played here
 		GetComponent<Animation>().CrossFade("walk");
-		Vector3 forward = transform.forward;
-		forward *= moveSpeed;
 		transform.position = Vector3.MoveTowards(transform.position, target.position, moveSpeed * Time.deltaTime);
 		
 		

@@ -77,16 +77,8 @@ public class MoveTowards : MonoBehaviour
 			Quaternion rotation = Quaternion.LookRotation(target.position - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * damping);
 
-			Vector3 new_ForwardDir = transform.forward;
-			new_ForwardDir *= moveSpeed;
-			new_ForwardDir.y -= gravity * Time.deltaTime; 
 			transform.position = Vector3.MoveTowards(transform.position, target.position, moveSpeed * Time.deltaTime);
-			Vector3 lookAt_Target = new Vector3(
-				transform.position.x,
-				transform.position.y,
-				transform.position.z);
-
-			transform.LookAt(lookAt_Target);
+			transform.LookAt(transform.position);
 		}
 
 		
